@@ -1,0 +1,59 @@
+using Boo.Lang;
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class QuickDrawTarget : MonoBehaviour
+{
+    public Transform[] Targets;
+    public int TotalTurn = 6;
+    public int[] ToTurn;
+    public bool flip;
+    public virtual void Start()
+    {
+    }
+    public virtual void Update()
+    {
+        if (flip)
+        {
+            flip = false;
+            FindTurn();
+            // Each chosen target is reset to y 0 and marked on, so its QuickDrawTargets flips when
+            // hit.
+            for (int a = 0; a < Extensions.get_length(ToTurn); a++)
+            {
+                Vector3 _ = this.Targets[ToTurn[a]].transform.eulerAngles;
+                _.y = 0;
+                Vector3 _b;
+                this.Targets[ToTurn[a]].transform.eulerAngles = _b = _;
+                ((QuickDrawTargets)(object)((UnityEngine.Component)this.Targets[ToTurn[a]].transform).GetComponent(typeof(QuickDrawTargets))).on = true;
+            }
+        }
+    }
+    /// <summary>
+    /// Fills the first six ToTurn slots with distinct target indices, so ToTurn must hold at least
+    /// six entries and Targets at least six transforms, or this loop never ends.
+    /// </summary>
+    public virtual void FindTurn()
+    {
+        for (int a = 0; a < 6; a += 0)
+        {
+            int turn = UnityEngine.Random.Range(0, Targets.Length);
+            bool dupe = false;
+            // Compares against the whole array, including slots not yet refilled this round, so
+            // indices picked last time are also rejected.
+            for (int c = 0; c < Extensions.get_length(ToTurn); c++)
+                if (ToTurn[c] == turn)
+                    dupe = true;
+            if (!dupe)
+            {
+                ToTurn[a] = turn;
+                ++a;
+            }
+        }
+    }
+    public virtual void Main()
+    {
+    }
+}

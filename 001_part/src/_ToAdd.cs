@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component with no fields or behaviour of its own.
+/// </summary>
+public class _ToAdd : MonoBehaviour {
+}
