@@ -378,7 +378,7 @@ public partial class Leaderboard : MonoBehaviour {
         // which then shows the update notice.
         if (Network.isClient) Network.Disconnect();
         ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[0];
-        ((TextMesh)((Component)((Component)ConnectionObj).transform).GetComponent(typeof(TextMesh))).text = "Please Update Game";
+        errorMessage = "Please Update Game";
     }
 
     [RPC]

@@ -925,7 +925,7 @@ public class MainMenu : MonoBehaviour
 			// and LVL, so it needs at least LVL+1 entries for any level below 31. LVL starts at 1
 			// (set in Start), so the LVL-1 index is never negative.
 			if(PlayerPrefs.GetInt("LVL")<31)
-			xpScale.x=((float)(PlayerPrefs.GetFloat("XP")-XP[PlayerPrefs.GetInt("LVL")-1])/(float)XP[PlayerPrefs.GetInt("LVL")])*14.3f;
+			xpScale.x=((float)(PlayerPrefs.GetFloat("XP")-XP[PlayerPrefs.GetInt("LVL")-1])/(float)(XP[PlayerPrefs.GetInt("LVL")]-XP[PlayerPrefs.GetInt("LVL")-1]))*14.3f;
 			else
 			xpScale.x=14.3f;
 			XPBar.transform.localScale = xpScale;
