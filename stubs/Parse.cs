@@ -49,7 +49,7 @@ namespace Parse {
             var o = new ParseObject(className);
             foreach (var p in json.EnumerateObject()) {
                 if (p.Name == "objectId") o.ObjectId = p.Value.GetString();
-                else o.fields[p.Name] = p.Value.ValueKind switch {
+                else if (p.Name != "createdAt" && p.Name != "updatedAt" && p.Name != "ACL") o.fields[p.Name] = p.Value.ValueKind switch {
                     JsonValueKind.String => p.Value.GetString(),
                     JsonValueKind.Number => p.Value.TryGetInt64(out long n) ? n : (object)p.Value.GetDouble(),
                     JsonValueKind.True => true,
