@@ -73,22 +73,22 @@ public class Driver {
     }
 
     public void TouchAt(Vector2 at, float seconds = 0) {
-        Frame(new Touch(0, at, TouchPhase.Began));
-        for (int i = 0; i < Math.Round(seconds * 30); i++) Frame(new Touch(0, at, TouchPhase.Stationary));
-        Frame(new Touch(0, at, TouchPhase.Ended));
+        Frame(new Touch(at, TouchPhase.Began));
+        for (int i = 0; i < Math.Round(seconds * 30); i++) Frame(new Touch(at, TouchPhase.Stationary));
+        Frame(new Touch(at, TouchPhase.Ended));
     }
 
     public void Drag(Vector2 from, Vector2 to) {
-        Frame(new Touch(0, from, TouchPhase.Began));
-        for (int i = 1; i <= 6; i++) Frame(new Touch(0, new Vector2(from.x + (to.x - from.x) * i / 6, from.y + (to.y - from.y) * i / 6), TouchPhase.Moved));
-        Frame(new Touch(0, to, TouchPhase.Ended));
+        Frame(new Touch(from, TouchPhase.Began));
+        for (int i = 1; i <= 6; i++) Frame(new Touch(new Vector2(from.x + (to.x - from.x) * i / 6, from.y + (to.y - from.y) * i / 6), TouchPhase.Moved));
+        Frame(new Touch(to, TouchPhase.Ended));
     }
 
     /// <summary>Two fingers that begin together and move apart (out) or together (in) by 300 pixels.</summary>
     public void Pinch(bool apart) {
         float from = apart ? 50 : 200, to = apart ? 200 : 50;
         Touch[] Fingers(float half, TouchPhase phase) => new[] {
-            new Touch(0, new Vector2(Screen.width / 2 - half, Screen.height / 2), phase), new Touch(1, new Vector2(Screen.width / 2 + half, Screen.height / 2), phase) };
+            new Touch(new Vector2(Screen.width / 2 - half, Screen.height / 2), phase), new Touch(new Vector2(Screen.width / 2 + half, Screen.height / 2), phase) };
         Frame(Fingers(from, TouchPhase.Began));
         for (int i = 1; i <= 6; i++) Frame(Fingers(from + (to - from) * i / 6, TouchPhase.Moved));
         Frame(Fingers(to, TouchPhase.Ended));

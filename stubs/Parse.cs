@@ -13,8 +13,7 @@ using System.Threading.Tasks;
 
 namespace Parse {
     public class ParseException : Exception {
-        public int Code { get; }
-        public ParseException(int code, string message) : base(message) { Code = code; }
+        public ParseException(int code, string message) : base(code + ": " + message) { }
     }
 
     public class ParseObject {

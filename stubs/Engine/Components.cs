@@ -99,7 +99,7 @@ namespace UnityEngine {
                 if (t < 0 || t > best) continue;
                 best = t;
                 found = true;
-                hit = new RaycastHit { point = ray.origin + ray.direction * t, normal = normal, distance = t, collider = box };
+                hit = new RaycastHit { point = ray.origin + ray.direction * t, normal = normal, collider = box };
             }
             return found;
         }

@@ -20,8 +20,7 @@ namespace UnityEngine {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch {
-        public Touch(int fingerId, Vector2 position, TouchPhase phase) { this.fingerId = fingerId; this.position = position; this.phase = phase; }
-        public int fingerId { get; }
+        public Touch(Vector2 position, TouchPhase phase) { this.position = position; this.phase = phase; }
         /// <summary>Pixels from the bottom left.</summary>
         public Vector2 position { get; }
         public TouchPhase phase { get; }
