@@ -128,10 +128,9 @@ public static partial class Scenes {
         Button("Right", null, new Vector3(105, 0.5f, 0), arrow, ">");
         var mapDisplay = Box("MapDisplay", null, new Vector3(100, 0.5f, 0), new Vector3(6, 3.5f, 0.2f));
         var difficulty = new[] { "Easy", "Medium", "Hard" }.Select((d, i) => {
-            var b = Box(d, null, new Vector3(96.5f + 3.5f * i, 3.8f, 0), new Vector3(2.5f, 0.8f, 0.2f));
-            b.AddComponent<TextMesh>().text = d;
-            b.AddComponent<Renderer>().material = white;
-            return b.transform;
+            var b = Text(d, null, new Vector3(96.5f + 3.5f * i, 3.8f, 0), d);
+            b.gameObject.AddComponent<BoxCollider>().size = new Vector3(2.5f, 0.8f, 0.2f);
+            return b;
         }).ToArray();
         var leaderHolder = Obj("LeaderHolder", null, new Vector3(104, -3.5f, 0)).transform;
 
