@@ -50,6 +50,7 @@ public class MenuTests {
         Assert.Equal("Submit Highscore", Play.TextOf("LeaderBoard"));
         play.Run("tap LeaderBoard");
         Assert.Equal((3, "Range", "Medium"), (Application.loadedLevel, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty")));
+        Assert.Equal(("Submit", 900), (PlayerPrefs.GetString("LeaderLocation"), PlayerPrefs.GetInt("LeaderScore")));
     }
 
     [Fact]

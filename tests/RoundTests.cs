@@ -166,6 +166,17 @@ public class RoundTests {
     }
 
     [Fact]
+    public void TutorialReloadsAnEmptyClipOverTheGunsReloadTime() {
+        var play = Round(1, ("LVL", 6), ("CurrentGun", 3)).Run("wait 1.5");
+        var tutorial = Camera.main.GetComponent<TutorialAiming>();
+        for (int i = 0; i < 7; i++) play.Driver.TouchAt(Sky);
+        play.Run("wait 0.8");
+        Assert.Equal((5f, true), (tutorial.ClipAmmo, tutorial.reload));
+        play.Run("wait 0.5");
+        Assert.Equal((7f, false), (tutorial.ClipAmmo, tutorial.reload));
+    }
+
+    [Fact]
     public void QuickDrawTurnsSixTargetsAndScoresHitsAndTime() {
         var play = Round(2);
         var quickDraw = Camera.main.GetComponent<QuickDraw>();
@@ -186,6 +197,15 @@ public class RoundTests {
         Assert.Equal((0f, "Submit"), (Play.Find("NewBest").transform.localPosition.z, Play.TextOf("Submit")));
         play.Run("tap Submit");
         Assert.Equal((3, "Fast", 575 + bonus), (Application.loadedLevel, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetInt("LeaderScore")));
+    }
+
+    [Fact]
+    public void QuickDrawWithOnlySixTargetsTurnsThemAll() {
+        Round(2);
+        var flip = Play.Get<QuickDrawTarget>("FlipTargets");
+        flip.Targets = flip.Targets.Take(6).ToArray();
+        Assert.True(System.Threading.Tasks.Task.Run(flip.FindTurn).Wait(5000));
+        Assert.Equal(Enumerable.Range(0, 6), flip.ToTurn.OrderBy(i => i));
     }
 
     [Theory]

@@ -430,11 +430,12 @@ public class MainMenu : MonoBehaviour
 					{
 						if(Input.GetTouch(0).phase==TouchPhase.Ended)
 						{
-							// A pending new high score leaves LeaderLocation as it was; otherwise
-							// the scene opens in plain leaderboard view. Map 1 sets no LeaderMap.
+							// A pending new high score opens the scene in submit mode, sending the
+							// map and difficulty's "High" score; otherwise it opens in plain
+							// leaderboard view. Map 1 sets no LeaderMap.
 							if(newHighScore())
 							{
-								
+								PlayerPrefs.SetString("LeaderLocation","Submit");
 							}
 							else
 								PlayerPrefs.SetString("LeaderLocation","LeaderBoard");
@@ -448,6 +449,8 @@ public class MainMenu : MonoBehaviour
 								PlayerPrefs.SetString("LeaderDifficulty","Medium");
 							if(PlayerPrefs.GetInt("Difficulty")==2)
 								PlayerPrefs.SetString("LeaderDifficulty","Hard");
+							if(newHighScore())
+								PlayerPrefs.SetInt("LeaderScore",PlayerPrefs.GetInt(PlayerPrefs.GetString("LeaderMap")+PlayerPrefs.GetString("LeaderDifficulty")+"High"));
 							Application.LoadLevel(3);
 						}
 						else

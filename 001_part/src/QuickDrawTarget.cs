@@ -41,9 +41,9 @@ public class QuickDrawTarget : MonoBehaviour
         {
             int turn = UnityEngine.Random.Range(0, Targets.Length);
             bool dupe = false;
-            // Compares against the whole array, including slots not yet refilled this round, so
-            // indices picked last time are also rejected.
-            for (int c = 0; c < Extensions.get_length(ToTurn); c++)
+            // Compares only against the slots already filled this round, so neither the array's
+            // starting zeros nor last round's picks are rejected.
+            for (int c = 0; c < a; c++)
                 if (ToTurn[c] == turn)
                     dupe = true;
             if (!dupe)

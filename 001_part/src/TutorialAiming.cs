@@ -130,7 +130,7 @@ public class TutorialAiming : MonoBehaviour {
 			GunRecoil();										//Gun recoil smoothing
 			if (reload) Reloading();							//Reload when it is called
 		}
-		if (reload) Reloading();								//Reload when it is called
+		else if (reload) Reloading();							//Reload when it is called, once a frame while firing is paused too
 		PauseObjs();											//Paused states and pausing menu
 	}
 	
