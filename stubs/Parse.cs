@@ -13,7 +13,9 @@ using System.Threading.Tasks;
 
 namespace Parse {
     public class ParseException : Exception {
-        public ParseException(int code, string message) : base(code + ": " + message) { }
+        public enum ErrorCode { ObjectNotFound = 101 }
+        public ErrorCode Code { get; }
+        public ParseException(int code, string message) : base(code + ": " + message) { Code = (ErrorCode)code; }
     }
 
     public class ParseObject {

@@ -35,6 +35,12 @@ public class ParseLeaderboardTests {
         play.Run("tap Back", "wait 0.1", "tap CombatReport", "wait 1", "tap UserName", "type Alicia", "click Accept", "wait 1", "tap Back", "wait 1", "tap LeaderBoards", "wait 1");
         Assert.Equal(id, PlayerPrefs.GetString("userIdParse"));
         Assert.Equal("Alicia", Rest(HttpMethod.Get, "classes/users/" + id).GetProperty("username").GetString());
+
+        Rest(HttpMethod.Delete, "classes/users/" + id);
+        play.Run("tap Back", "wait 0.1", "tap LeaderBoards", "wait 1");
+        string newId = PlayerPrefs.GetString("userIdParse");
+        Assert.NotEqual(id, newId);
+        Assert.Equal(("Alicia", "LeaderBoard"), (Rest(HttpMethod.Get, "classes/users/" + newId).GetProperty("username").GetString(), Play.Following));
     }
 
     [Fact]

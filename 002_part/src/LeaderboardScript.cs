@@ -63,7 +63,7 @@ public class LeaderboardScript : MonoBehaviour {
 			submitAllScores();
 			doLeaderboardTask();
 		}
-		if(scoreLeaderboard != null) {
+		lock(this) if(scoreLeaderboard != null) {
 			displayLeaderboard(scoreLeaderboard, leaderPage);
 		}
 	}
@@ -285,9 +285,9 @@ public class LeaderboardScript : MonoBehaviour {
 		}
 	}
 	void beginThis() {
-		if(PlayerPrefs.GetString("userIdParse") == string.Empty) {
+		if(userId == string.Empty) {
 			ParseObject user = new ParseObject("users");
-			user["username"] = PlayerPrefs.GetString("User");
+			user["username"] = yourUserName;
 			user.SaveAsync().ContinueWith(t => {
 				if (t.IsCanceled) {
 				}else if (t.IsFaulted) {
@@ -300,6 +300,15 @@ public class LeaderboardScript : MonoBehaviour {
 		}else{
 			ParseQuery<ParseObject> query = ParseObject.GetQuery("users");
 			query.GetAsync(userId).ContinueWith(t => {
+				if (t.IsFaulted) {
+					Debug.Log("Fault: " + t.Exception.Message);
+					// A stored id that the server no longer holds is registered again, as on a first visit.
+					if (t.Exception.InnerException is ParseException && ((ParseException)t.Exception.InnerException).Code == ParseException.ErrorCode.ObjectNotFound) {
+						userId = string.Empty;
+						beginThis();
+					}
+					return;
+				}
 				ParseObject alpha = t.Result;
 				if(alpha.Get<string>("username") == yourUserName) {
 					Debug.Log("No Name Change");
@@ -347,6 +356,10 @@ public class LeaderboardScript : MonoBehaviour {
 		Debug.Log("Submit Score: " + className + "; Score: " + score);
 		ParseQuery<ParseObject> query = ParseObject.GetQuery(className);
 		query.WhereEqualTo("userId", userId).CountAsync().ContinueWith(t => {
+			if (t.IsFaulted) {
+				Debug.Log("Fault: " + t.Exception.Message);
+				return;
+			}
 			int count = t.Result;
 			Debug.Log(count);
 			if(count == 0) {
@@ -373,6 +386,10 @@ public class LeaderboardScript : MonoBehaviour {
 			}else{
 				ParseQuery<ParseObject> q2 = ParseObject.GetQuery(className);
 				q2.WhereEqualTo("userId", userId).FirstAsync().ContinueWith(t2 => {
+					if (t2.IsFaulted) {
+						Debug.Log("Fault: " + t2.Exception.Message);
+						return;
+					}
 					ParseObject aScore = t2.Result;
 					aScore["username"] = yourUserName;
 					aScore["userId"] = userId;
@@ -409,13 +426,15 @@ public class LeaderboardScript : MonoBehaviour {
 		query.CountAsync().ContinueWith(t => {
 			int total = t.Result;
 			Debug.Log("Total In Leaderboard: " + total);
-			if(Mathf.CeilToInt((float)total/14.0f) < page){
+			if(Mathf.CeilToInt((float)total/14.0f) < page && page > 1){
 				page--;
 			}
 			ParseQuery<ParseObject> lb = ParseObject.GetQuery(table);
 			lb.OrderByDescending("score").Skip((page-1)*14).Limit(14).FindAsync().ContinueWith(t1 => {
-				scoreLeaderboard = t1.Result;
-				leaderPage = page;
+				lock(this) {
+					scoreLeaderboard = t1.Result;
+					leaderPage = page;
+				}
 			});
 		});
 	}
