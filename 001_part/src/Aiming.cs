@@ -371,9 +371,8 @@ public class Aiming : MonoBehaviour
 							PlayerPrefs.SetString("LeaderDifficulty","Medium");
 							if(PlayerPrefs.GetInt("Difficulty") == 2)
 							PlayerPrefs.SetString("LeaderDifficulty","Hard");
-							// The stored leaderboard score is truncated with an int cast, while
-							// the shown total is rounded.
-							PlayerPrefs.SetInt("LeaderScore",(int)((DisplayRoundScore+DisplayAcc)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
+							// The stored leaderboard score is rounded, as the shown total is.
+							PlayerPrefs.SetInt("LeaderScore",(int)Mathf.Round((DisplayRoundScore+DisplayAcc)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
 							Application.LoadLevel(3);
 							}
 							else
@@ -431,11 +430,11 @@ public class Aiming : MonoBehaviour
 	
 	public void AddXp()
 	{
-	// XP goes up by 250 per frame until it would pass oldXP plus the grand total, then it is set
-	// to that exact sum. The end menu waits for this equality, so the final value must land
+	// XP goes up by 250 per frame, never past oldXP plus the grand total, and then it is set to
+	// that exact sum. The end menu waits for this equality, so the final value must land
 	// exactly.
 	if(oldXP +Mathf.Round((DisplayRoundScore+DisplayAcc)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]) > PlayerPrefs.GetFloat("XP"))
-	PlayerPrefs.SetFloat("XP",PlayerPrefs.GetFloat("XP")+250);
+	PlayerPrefs.SetFloat("XP",Mathf.Min(PlayerPrefs.GetFloat("XP")+250,oldXP+Mathf.Round((DisplayRoundScore+DisplayAcc)*Multiplyer[PlayerPrefs.GetInt("Difficulty")])));
 	else
 	PlayerPrefs.SetFloat("XP",oldXP+Mathf.Round((DisplayRoundScore+DisplayAcc)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
 	// Only one level is gained per call. Because AddXp runs every frame while XP counts up,
@@ -472,7 +471,7 @@ public class Aiming : MonoBehaviour
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeEasyHigh"))
 			{
 			newHighScore = true;
-			PlayerPrefs.SetInt("RangeEasyHigh",(int)((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
+			PlayerPrefs.SetInt("RangeEasyHigh",(int)Mathf.Round((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
 			}
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeEasyBest"))
 			{
@@ -484,7 +483,7 @@ public class Aiming : MonoBehaviour
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeMediumHigh"))
 			{
 			newHighScore = true;
-			PlayerPrefs.SetInt("RangeMediumHigh",(int)((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
+			PlayerPrefs.SetInt("RangeMediumHigh",(int)Mathf.Round((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
 			}
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeMediumBest"))
 			{
@@ -496,7 +495,7 @@ public class Aiming : MonoBehaviour
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeHardHigh"))
 			{
 			newHighScore = true;
-			PlayerPrefs.SetInt("RangeHardHigh",(int)((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
+			PlayerPrefs.SetInt("RangeHardHigh",(int)Mathf.Round((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
 			}
 			if((Score+TotalAccBonus)*Multiplyer[PlayerPrefs.GetInt("Difficulty")] > PlayerPrefs.GetInt("RangeHardBest"))
 			{
@@ -747,8 +746,9 @@ public class Aiming : MonoBehaviour
 		
 		if(Input.touchCount ==1)
 		{
-		// While one finger is down, the two-finger grace window keeps being reset. A second finger
+		// The two-finger grace window starts when the first finger touches down. A second finger
 		// counts as a pinch only within 10 frames of that.
+		if(Input.GetTouch(0).phase == TouchPhase.Began)
 		firstTouchFrames = 0;
 		controls =0;
 		zoomed=false;
@@ -1013,6 +1013,7 @@ public class Aiming : MonoBehaviour
 		TotalShots+=1;
 		Ray ray = Camera.main.ScreenPointToRay (SightsFire);     
 		RaycastHit hit = new RaycastHit();
+		RaycastHit centreHit = new RaycastHit();
 		for(int X=0;X<forgivingNumber;X++)
 		{
 			if(X==0)
@@ -1022,10 +1023,11 @@ public class Aiming : MonoBehaviour
 			else
 			{
 			ray = Camera.main.ScreenPointToRay (SightsFire); 
-			// Extra ray X is moved from the aim ray by 1/forgivingSize along the angle 2π/X. The
+			// Extra ray X is moved from the aim ray by 1/forgivingSize along the angle
+			// 2π·X/(forgivingNumber-1), so the extra rays are spread evenly round the circle. The
 			// first hit ends the loop by setting X to forgivingNumber, so one shot scores at most
 			// once.
-			ray.origin+=new Vector3(Mathf.Cos(2*Mathf.PI/(X)),Mathf.Sin(2*Mathf.PI/(X)),0)/forgivingSize;
+			ray.origin+=new Vector3(Mathf.Cos(2*Mathf.PI*X/(forgivingNumber-1)),Mathf.Sin(2*Mathf.PI*X/(forgivingNumber-1)),0)/forgivingSize;
 			}
 			if (Physics.Raycast (ray, out hit, Mathf.Infinity))
 			{       
@@ -1064,9 +1066,14 @@ public class Aiming : MonoBehaviour
 				}
 				
 			}
+			// When no ray hits a target, the hole and the gun's aim use the centre ray's hit.
+			if(X==0)
+			centreHit = hit;
+			if(X==forgivingNumber-1)
+			hit = centreHit;
 		}
-		// If every ray missed, hit stays default. The gun then aims at the origin, and the hole is
-		// placed there with no parent.
+		// If the centre ray missed and no ray hit a target, hit stays default. The gun then aims
+		// at the origin, and the hole is placed there with no parent.
 		GunSpot.transform.LookAt(hit.point);
 		TargetGunX = GunSpot.transform.eulerAngles.x;		 
 		Vector3 gunAngles = GunSpot.transform.eulerAngles;

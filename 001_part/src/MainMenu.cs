@@ -174,9 +174,8 @@ public class MainMenu : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Rejects the placeholder, an empty name, and any name containing a badNames entry. Each entry
-	/// is lowercased before comparison, but tempName is not, so the check is case sensitive on the
-	/// player's input.
+	/// Rejects the placeholder, an empty name, and any name containing a badNames entry. Both the
+	/// entry and each stretch of tempName are lowercased before comparison, so case doesn't matter.
 	/// </summary>
 	public bool nameValid(string tempName)
 	{
@@ -194,7 +193,7 @@ public class MainMenu : MonoBehaviour
 					for(int j=0;j<=tempName.Length-badNames[i].Length;j++)
 					{
 						{
-							if(toUndercase(badNames[i])==tempName.Substring(j,badNames[i].Length))
+							if(toUndercase(badNames[i])==toUndercase(tempName.Substring(j,badNames[i].Length)))
 							{
 								return false;
 							}

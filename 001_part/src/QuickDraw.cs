@@ -245,10 +245,10 @@ public class QuickDraw : MonoBehaviour {
 
     #region AddXp
     public virtual void  AddXp (){
-        // Stored XP climbs toward the target in steps of 50 per frame, and the else branch snaps
-        // it to the exact target so the equality check in Update can match.
+        // Stored XP climbs toward the target in steps of 50 per frame, never past it, and the else
+        // branch snaps it to the exact target so the equality check in Update can match.
         if(oldXP + Mathf.Round((DisplayTimeScore + DispalyScore) * Multiplyer[PlayerPrefs.GetInt("Difficulty")]) > PlayerPrefs.GetFloat("XP"))
-            PlayerPrefs.SetFloat("XP", PlayerPrefs.GetFloat("XP") + 50);
+            PlayerPrefs.SetFloat("XP", Mathf.Min(PlayerPrefs.GetFloat("XP") + 50, oldXP + Mathf.Round((DisplayTimeScore + DispalyScore) * Multiplyer[PlayerPrefs.GetInt("Difficulty")])));
         else
             PlayerPrefs.SetFloat("XP", oldXP + Mathf.Round((DisplayTimeScore + DispalyScore) * Multiplyer[PlayerPrefs.GetInt("Difficulty")]));
         // Level 31 is the cap, and XP[LVL] is read as the threshold for the next level, so XP
@@ -290,7 +290,6 @@ public class QuickDraw : MonoBehaviour {
     public virtual IEnumerator  CountHits (){
         yield return new WaitForSeconds(1);
         for(int i= 0; i < Score; i++){
-            DisplayHits= DisplayHits + 1;
             Transform shell= (Transform)Instantiate(ShellPrefab, GunSpot.transform.position, Quaternion.identity);
             shell.transform.eulerAngles= GunSpot.eulerAngles;
             Vector3 shellAngles= shell.transform.eulerAngles;
@@ -314,6 +313,8 @@ public class QuickDraw : MonoBehaviour {
                 DispalyScore= DispalyScore + 125;
             else
                 DispalyScore= DispalyScore + 175;
+            // A hit is counted once its points are in, so the time bonus waits for the last one.
+            DisplayHits= DisplayHits + 1;
         }
     }
     #endregion

@@ -14,11 +14,11 @@ public class QuickDrawTargets : MonoBehaviour
     {
         if (hit)
         {
-            // Spins the face round y until it reaches 180, then clamps it there; the step grows
-            // with Time.time, not deltaTime, so late hits jump straight past 180.
+            // Spins the face round y at 500 degrees a second until it reaches 180, then clamps it
+            // there.
             if (!(((UnityEngine.Component)this).transform.eulerAngles.y >= 180))
             {
-                float a = ((UnityEngine.Component)this).transform.eulerAngles.y + UnityEngine.Time.time * 500;
+                float a = ((UnityEngine.Component)this).transform.eulerAngles.y + UnityEngine.Time.deltaTime * 500;
                 UnityEngine.Vector3 _ = ((UnityEngine.Component)this).transform.eulerAngles;
                 _.y = a;
                 UnityEngine.Vector3 _b;

@@ -122,8 +122,8 @@ public class TargetMovement : UnityEngine.MonoBehaviour
                     UnityEngine.Vector3 _c;
                     ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
                     stage = 0;
-                    // Only this branch uses a fixed 0.4 to 1.1 speed; the other uses speedRange.
-                    speed = UnityEngine.Random.Range(0.4f, 1.1f);
+                    // The new speed comes from speedRange, as in Start and the other branch.
+                    speed = UnityEngine.Random.Range(speedRange.x, speedRange.y);
                     for (int a = 0; a < Colliders.Length; a++)
                         ((UnityEngine.Collider)this.Colliders[a].collider).enabled = true;
                     this.Indicator.renderer.material = this.IndMats[0];

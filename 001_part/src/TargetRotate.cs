@@ -58,7 +58,7 @@ public class TargetRotate : UnityEngine.MonoBehaviour
             UnityEngine.Debug.Log(this.Targets[0].transform.localEulerAngles.y);
             // Falls at 360 degrees a second while y is above 0 and under 270; once decreasing y
             // wraps past 0 to near 360 it snaps to 0 and ends the stage.
-            if (!(this.Targets[0].transform.eulerAngles.y <= 0) && !(this.Targets[0].transform.localEulerAngles.y >= 270))
+            if (!(this.Targets[0].transform.localEulerAngles.y <= 0) && !(this.Targets[0].transform.localEulerAngles.y >= 270))
             {
                 float _ = this.Targets[0].transform.localEulerAngles.y - UnityEngine.Time.deltaTime * 360;
                 UnityEngine.Vector3 __ = this.Targets[0].transform.localEulerAngles;

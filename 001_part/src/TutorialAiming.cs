@@ -287,9 +287,9 @@ public class TutorialAiming : MonoBehaviour {
 		}
 		
 		if (Input.touchCount == 1) {
-			// With one finger down the frame count restarts. A second finger added within 10
-			// frames is then read as a pinch.
-			firstTouchFrames = 0;																//First fingered to reset to start, because the second finger has been let go off
+			// The frame count restarts when the first finger touches down. A second finger added
+			// within 10 frames is then read as a pinch.
+			if (Input.GetTouch(0).phase == TouchPhase.Began) firstTouchFrames = 0;				//First fingered to reset to start, because the second finger has been let go off
 			controls = 0;																		//Set controls to normal mode
 			zoomed = false;																		//If the player was zoomed, meaning switch mode has happened, dont zoom again
 		}
@@ -474,6 +474,7 @@ public class TutorialAiming : MonoBehaviour {
 		
 		Ray ray = Camera.main.ScreenPointToRay (SightsFire);									//Chooses position of hit based on SightsFire
 		RaycastHit hit= new RaycastHit();
+		RaycastHit centreHit = new RaycastHit();												//The centre ray's hit, kept for the hole and the gun when no ray hits a target
 		
 		for (int i = 0; i < forgivingNumber; i++) {												//Forgiving start, for each forgivingNumber fire off more rays to go along with the center
 			// Ray 0 always goes through the exact touch point. The loop only reaches the offset
@@ -481,10 +482,10 @@ public class TutorialAiming : MonoBehaviour {
 			if (i == 0) ray = Camera.main.ScreenPointToRay (SightsFire);						//FIrst is always center, more to come
 			else {
 				ray = Camera.main.ScreenPointToRay (SightsFire);									
-				// Extra rays are moved around the centre ray by the angle 2π/i. For i=1 that is
-				// (1,0), for i=2 (-1,0) and for i=4 (0,1). Dividing by forgivingSize shrinks the
-				// circle, so size 4 offsets by 0.25 units and size 10 by 0.1.
-				ray.origin += new Vector3(Mathf.Cos(2*Mathf.PI/i), Mathf.Sin(2*Mathf.PI/i), 0)/forgivingSize;		//Other rays placed around in a circle, offset from the center, taking into consideration forgivingsize
+				// Extra rays are moved around the centre ray by the angle 2π·i/(forgivingNumber-1),
+				// spread evenly round the circle. Dividing by forgivingSize shrinks the circle, so
+				// size 4 offsets by 0.25 units and size 10 by 0.1.
+				ray.origin += new Vector3(Mathf.Cos(2*Mathf.PI*i/(forgivingNumber-1)), Mathf.Sin(2*Mathf.PI*i/(forgivingNumber-1)), 0)/forgivingSize;		//Other rays placed around in a circle, offset from the center, taking into consideration forgivingsize
 			}
 		
 		if (Physics.Raycast(ray, out hit, Mathf.Infinity)) {									//If ray is created and it touches something
@@ -533,10 +534,13 @@ public class TutorialAiming : MonoBehaviour {
 				DisplayScore(hit.transform.parent.transform.GetComponent<TargetRotate>().scoreWorth, hit.point);			//Displaying power Same as above
 			}
 		}
+		if (i == 0) centreHit = hit;															//Keep the centre ray's hit
+		if (i == forgivingNumber - 1) hit = centreHit;											//No ray hit a target, so use the centre ray's hit
 		}
 		
 		// The gun turns toward the hit point, and that pitch is where the recoil lerp ends. If
-		// every ray missed, hit keeps its default values and the gun looks at the zero point.
+		// the centre ray missed and no ray hit a target, hit keeps its default values and the gun
+		// looks at the zero point.
 		GunSpot.transform.LookAt(hit.point);													//On the recoil/ gun model, lock it at where the bullet has hit
 		TargetGunX = GunSpot.transform.eulerAngles.x;											//Set the recoil targetgunx to the x of where the gun has been turned to lookat
 		
