@@ -1,9 +1,7 @@
 #pragma warning disable 108
 
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public partial class Leaderboard : MonoBehaviour {
@@ -51,8 +49,8 @@ public partial class Leaderboard : MonoBehaviour {
         // The host list request is sent once here; Update polls for the result.
         MasterServer.RequestHostList(gameName);
         refreshing = true;
-        if (PlayerPrefs.GetString("LeaderLocation") == "LeaderBoard") Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Map: ", PlayerPrefs.GetString("LeaderMap")), ", Difficulty: "), PlayerPrefs.GetString("LeaderDifficulty")));
-        if (PlayerPrefs.GetString("LeaderLocation") == "Submit") Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Map: ", PlayerPrefs.GetString("LeaderMap")), ", Difficulty: "), PlayerPrefs.GetString("LeaderDifficulty")), ", Score: "), PlayerPrefs.GetInt("LeaderScore")));
+        if (PlayerPrefs.GetString("LeaderLocation") == "LeaderBoard") Debug.Log("Map: " + PlayerPrefs.GetString("LeaderMap") + ", Difficulty: " + PlayerPrefs.GetString("LeaderDifficulty"));
+        if (PlayerPrefs.GetString("LeaderLocation") == "Submit") Debug.Log("Map: " + PlayerPrefs.GetString("LeaderMap") + ", Difficulty: " + PlayerPrefs.GetString("LeaderDifficulty") + ", Score: " + PlayerPrefs.GetInt("LeaderScore"));
     }
 
     public virtual void OnFailedToConnect(NetworkConnectionError error) {
@@ -69,7 +67,7 @@ public partial class Leaderboard : MonoBehaviour {
                 // Only hosts whose gameName is "Leaderboards" are joined; every matching host is
                 // connected to, and errorMessage shows the last one's NAT flag, port and name.
                 for (var i = 0; i < hostData.Length; i++) if (hostData[i].gameName == "Leaderboards") {
-                    errorMessage = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(hostData[i].useNat, ","), hostData[i].port), ","), hostData[i].gameName);
+                    errorMessage = hostData[i].useNat + "," + hostData[i].port + "," + hostData[i].gameName;
                     Network.Connect(hostData[i].guid);
                 }
             }
@@ -162,8 +160,8 @@ public partial class Leaderboard : MonoBehaviour {
         }
         if (((Component)((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target).transform.name == "LeaderBoard") {
             // "Fast" is the stored key for the map shown to players as QuickDraw.
-            if (PlayerPrefs.GetString("LeaderMap") == "Fast") ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = "Map: QuickDraw"; else ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition("Map: ", PlayerPrefs.GetString("LeaderMap"));
-            ((TextMesh)((Component)((Component)BoardDiff).transform).GetComponent(typeof(TextMesh))).text = RuntimeServices.op_Addition("Difficulty: ", PlayerPrefs.GetString("LeaderDifficulty"));
+            if (PlayerPrefs.GetString("LeaderMap") == "Fast") ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = "Map: QuickDraw"; else ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = "Map: " + PlayerPrefs.GetString("LeaderMap");
+            ((TextMesh)((Component)((Component)BoardDiff).transform).GetComponent(typeof(TextMesh))).text = "Difficulty: " + PlayerPrefs.GetString("LeaderDifficulty");
             if (Input.touchCount == 1) {
                 if (Physics.Raycast(ray, out hit, Mathf.Infinity)) {
                     if (lastObj && hit.transform != lastObj.transform) lastObj.Find("Text").renderer.material = TextMaterials[0];

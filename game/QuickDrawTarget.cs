@@ -1,7 +1,5 @@
-using Boo.Lang;
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class QuickDrawTarget : MonoBehaviour
@@ -21,7 +19,7 @@ public class QuickDrawTarget : MonoBehaviour
             FindTurn();
             // Each chosen target is reset to y 0 and marked on, so its QuickDrawTargets flips when
             // hit.
-            for (int a = 0; a < Extensions.get_length(ToTurn); a++)
+            for (int a = 0; a < ToTurn.Length; a++)
             {
                 Vector3 _ = this.Targets[ToTurn[a]].transform.eulerAngles;
                 _.y = 0;

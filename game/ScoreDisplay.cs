@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
@@ -17,7 +16,7 @@ public class ScoreDisplay : MonoBehaviour
         __.a = _;
         UnityEngine.Color __b;
         ((UnityEngine.Component)this).renderer.material.color = __b = __;
-        ((UnityEngine.TextMesh)(object)((UnityEngine.Component)((UnityEngine.Component)this).transform).GetComponent(typeof(UnityEngine.TextMesh))).text = RuntimeServices.op_Addition("+ ", value);
+        ((UnityEngine.TextMesh)(object)((UnityEngine.Component)((UnityEngine.Component)this).transform).GetComponent(typeof(UnityEngine.TextMesh))).text = "+ " + value;
         alive = UnityEngine.Time.time;
         // Labels to the right of x 3 drift left, and beyond 3.5 they also shift 1 unit left,
         // keeping them on screen.
