@@ -15,22 +15,18 @@ public class QuickDrawTargets : MonoBehaviour
         {
             // Spins the face round y at 500 degrees a second until it reaches 180, then clamps it
             // there.
-            if (!(((UnityEngine.Component)this).transform.eulerAngles.y >= 180))
+            if (!(transform.eulerAngles.y >= 180))
             {
-                float a = ((UnityEngine.Component)this).transform.eulerAngles.y + UnityEngine.Time.deltaTime * 500;
-                UnityEngine.Vector3 _ = ((UnityEngine.Component)this).transform.eulerAngles;
-                _.y = a;
-                UnityEngine.Vector3 _b;
-                ((UnityEngine.Component)this).transform.eulerAngles = _b = _;
+                Vector3 angles = transform.eulerAngles;
+                angles.y += Time.deltaTime * 500;
+                transform.eulerAngles = angles;
             }
             else
             {
                 // Pinning to exactly 180 keeps the face still once the spin overshoots.
-                int x = 180;
-                UnityEngine.Vector3 _ = ((UnityEngine.Component)this).transform.eulerAngles;
-                _.y = x;
-                UnityEngine.Vector3 _b;
-                ((UnityEngine.Component)this).transform.eulerAngles = _b = _;
+                Vector3 angles = transform.eulerAngles;
+                angles.y = 180;
+                transform.eulerAngles = angles;
             }
         }
     }

@@ -32,13 +32,11 @@ public class TargetMovement : UnityEngine.MonoBehaviour
             {
                 // Advancing the phase only when not paused freezes the slide during pauses.
                 offset += (UnityEngine.Time.deltaTime * speed);
-                UnityEngine.Vector3 _ = ((UnityEngine.Component)this).transform.position;
+                UnityEngine.Vector3 position = transform.position;
                 // Swings x between start minus range and start plus range; with range 2 and start
                 // 5 that is 3 to 7.
-                float __ = start + ((float)(UnityEngine.Mathf.Sin(offset)) * range);
-                _.x = __;
-                UnityEngine.Vector3 _b;
-                ((UnityEngine.Component)this).transform.position = _b = _;
+                position.x = start + (UnityEngine.Mathf.Sin(offset) * range);
+                transform.position = position;
             }
         }
         //take note of time paused for 
@@ -61,40 +59,32 @@ public class TargetMovement : UnityEngine.MonoBehaviour
         if (stage == 1)
             if (Direction == 1)
             {
-                if (!(((UnityEngine.Component)this).transform.eulerAngles.x >= 90))
+                if (!(transform.eulerAngles.x >= 90))
                 {
-                    float _ = ((UnityEngine.Component)this).transform.eulerAngles.x + UnityEngine.Time.deltaTime * 360;
-                    UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                    _b.x = _;
-                    UnityEngine.Vector3 _c;
-                    ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                    UnityEngine.Vector3 angles = transform.eulerAngles;
+                    angles.x += UnityEngine.Time.deltaTime * 360;
+                    transform.eulerAngles = angles;
                 }
                 else
                 {
-                    int _ = 90;
-                    UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                    _b.x = _;
-                    UnityEngine.Vector3 _c;
-                    ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                    UnityEngine.Vector3 angles = transform.eulerAngles;
+                    angles.x = 90;
+                    transform.eulerAngles = angles;
                     stage = 2;
                     timer = UnityEngine.Time.time;
                 }
             }
-            else if ((((UnityEngine.Component)this).transform.eulerAngles.x > 270) || (((UnityEngine.Component)this).transform.eulerAngles.x == 0))
+            else if ((transform.eulerAngles.x > 270) || (transform.eulerAngles.x == 0))
             {
-                float _ = ((UnityEngine.Component)this).transform.eulerAngles.x - UnityEngine.Time.deltaTime * 360;
-                UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                _b.x = _;
-                UnityEngine.Vector3 _c;
-                ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                UnityEngine.Vector3 angles = transform.eulerAngles;
+                angles.x -= UnityEngine.Time.deltaTime * 360;
+                transform.eulerAngles = angles;
             }
             else
             {
-                int _ = -90;
-                UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                _b.x = _;
-                UnityEngine.Vector3 _c;
-                ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                UnityEngine.Vector3 angles = transform.eulerAngles;
+                angles.x = -90;
+                transform.eulerAngles = angles;
                 stage = 2;
                 timer = UnityEngine.Time.time;
             }
@@ -106,21 +96,17 @@ public class TargetMovement : UnityEngine.MonoBehaviour
             {
                 // Rising at 180 degrees a second, x passes through 0 and wraps near 360, so the
                 // stop test is x 300 or more, after which x is reset to 0.
-                if (!(((UnityEngine.Component)this).transform.eulerAngles.x >= 300))
+                if (!(transform.eulerAngles.x >= 300))
                 {
-                    float _ = ((UnityEngine.Component)this).transform.eulerAngles.x - UnityEngine.Time.deltaTime * 180;
-                    UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                    _b.x = _;
-                    UnityEngine.Vector3 _c;
-                    ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                    UnityEngine.Vector3 angles = transform.eulerAngles;
+                    angles.x -= UnityEngine.Time.deltaTime * 180;
+                    transform.eulerAngles = angles;
                 }
                 else
                 {
-                    int _ = 0;
-                    UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                    _b.x = _;
-                    UnityEngine.Vector3 _c;
-                    ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                    UnityEngine.Vector3 angles = transform.eulerAngles;
+                    angles.x = 0;
+                    transform.eulerAngles = angles;
                     stage = 0;
                     // The new speed comes from speedRange, as in Start and the other branch.
                     speed = UnityEngine.Random.Range(speedRange.x, speedRange.y);
@@ -129,21 +115,17 @@ public class TargetMovement : UnityEngine.MonoBehaviour
                     this.Indicator.renderer.material = this.IndMats[0];
                 }
             }
-            else if (!(((UnityEngine.Component)this).transform.eulerAngles.x <= 180))
+            else if (!(transform.eulerAngles.x <= 180))
             {
-                float _ = ((UnityEngine.Component)this).transform.eulerAngles.x + UnityEngine.Time.deltaTime * 180;
-                UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                _b.x = _;
-                UnityEngine.Vector3 _c;
-                ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                UnityEngine.Vector3 angles = transform.eulerAngles;
+                angles.x += UnityEngine.Time.deltaTime * 180;
+                transform.eulerAngles = angles;
             }
             else
             {
-                int _ = 0;
-                UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-                _b.x = _;
-                UnityEngine.Vector3 _c;
-                ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+                UnityEngine.Vector3 angles = transform.eulerAngles;
+                angles.x = 0;
+                transform.eulerAngles = angles;
                 stage = 0;
                 speed = UnityEngine.Random.Range(speedRange.x, speedRange.y);
                 for (int a = 0; a < Colliders.Length; a++)

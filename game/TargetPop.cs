@@ -4,8 +4,8 @@ public class TargetPop : UnityEngine.MonoBehaviour
     public UnityEngine.Transform Indicator;
     public UnityEngine.Material[] IndMats;
     public UnityEngine.Vector3 start;
-    public UnityEngine.Vector3 Direction = new UnityEngine.Vector3((float)0, (float)1, (float)0);
-    public UnityEngine.Vector3 Translate = new UnityEngine.Vector3((float)0, -0.65f, (float)0);
+    public UnityEngine.Vector3 Direction = new UnityEngine.Vector3(0, 1, 0);
+    public UnityEngine.Vector3 Translate = new UnityEngine.Vector3(0, -0.65f, 0);
     public int stage;
     private float timer;
     private float DownTime;
@@ -15,7 +15,7 @@ public class TargetPop : UnityEngine.MonoBehaviour
     /// <summary>
     /// The rest position is captured once in local space; stages 1 and 3 both measure against it.
     /// </summary>
-    public virtual void Start() => start = ((UnityEngine.Component)this).transform.localPosition;
+    public virtual void Start() => start = transform.localPosition;
     public virtual void Update()
     {
         if (Aiming.PauseObjects)
@@ -35,11 +35,11 @@ public class TargetPop : UnityEngine.MonoBehaviour
         // origin reaches that of start plus the length of Translate, then snaps to start plus
         // Translate.
         if (stage == 1)
-            if (!(((UnityEngine.Component)this).transform.localPosition.magnitude >= (start.magnitude + Translate.magnitude)))
-                ((UnityEngine.Component)this).transform.localPosition = (((UnityEngine.Component)this).transform.localPosition - (Direction * UnityEngine.Time.deltaTime));
+            if (!(transform.localPosition.magnitude >= (start.magnitude + Translate.magnitude)))
+                transform.localPosition = (transform.localPosition - (Direction * UnityEngine.Time.deltaTime));
             else
             {
-                ((UnityEngine.Component)this).transform.localPosition = (start + Translate);
+                transform.localPosition = (start + Translate);
                 stage = 2;
                 timer = UnityEngine.Time.time;
             }
@@ -49,26 +49,26 @@ public class TargetPop : UnityEngine.MonoBehaviour
         // back to that of start.
         if (stage == 3)
             if (!(Direction.x < 0))
-                if (!(((UnityEngine.Component)this).transform.localPosition.magnitude >= start.magnitude))
-                    ((UnityEngine.Component)this).transform.localPosition = (((UnityEngine.Component)this).transform.localPosition + (UnityEngine.Time.deltaTime * Direction));
+                if (!(transform.localPosition.magnitude >= start.magnitude))
+                    transform.localPosition = (transform.localPosition + (UnityEngine.Time.deltaTime * Direction));
                 else
                 {
-                    ((UnityEngine.Component)this).transform.localPosition = start;
+                    transform.localPosition = start;
                     stage = 0;
                     for (int a = 0; a < Colliders.Length; a++)
                         this.Colliders[a].collider.enabled = true;
                     this.Indicator.renderer.material = this.IndMats[0];
                 }
-            else if ((((UnityEngine.Component)this).transform.localPosition.magnitude <= start.magnitude) || (((UnityEngine.Component)this).transform.localPosition.x <= start.x))
+            else if ((transform.localPosition.magnitude <= start.magnitude) || (transform.localPosition.x <= start.x))
             {
-                ((UnityEngine.Component)this).transform.localPosition = start;
+                transform.localPosition = start;
                 stage = 0;
                 for (int a = 0; a < Colliders.Length; a++)
                     this.Colliders[a].collider.enabled = true;
                 this.Indicator.renderer.material = this.IndMats[0];
             }
             else
-                ((UnityEngine.Component)this).transform.localPosition = (((UnityEngine.Component)this).transform.localPosition + (UnityEngine.Time.deltaTime * Direction));
+                transform.localPosition = (transform.localPosition + (UnityEngine.Time.deltaTime * Direction));
     }
     public virtual void Main()
     {

@@ -20,11 +20,9 @@ public class TargetRotate : UnityEngine.MonoBehaviour
         // Random speed and starting z angle so each wheel turns at its own rate and phase; the
         // turn is 45 degrees a second times speed.
         speed = UnityEngine.Random.Range(0.6f, 1.3f);
-        int _ = UnityEngine.Random.Range(0, 360);
-        UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-        _b.z = _;
-        UnityEngine.Vector3 _c;
-        ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+        UnityEngine.Vector3 angles = transform.eulerAngles;
+        angles.z = UnityEngine.Random.Range(0, 360);
+        transform.eulerAngles = angles;
     }
     public virtual void Update()
     {
@@ -37,11 +35,9 @@ public class TargetRotate : UnityEngine.MonoBehaviour
         }
         else
         {
-            float _ = ((UnityEngine.Component)this).transform.eulerAngles.z + UnityEngine.Time.deltaTime * (speed * 45);
-            UnityEngine.Vector3 _b = ((UnityEngine.Component)this).transform.eulerAngles;
-            _b.z = _;
-            UnityEngine.Vector3 _c;
-            ((UnityEngine.Component)this).transform.eulerAngles = _c = _b;
+            UnityEngine.Vector3 angles = transform.eulerAngles;
+            angles.z += UnityEngine.Time.deltaTime * (speed * 45);
+            transform.eulerAngles = angles;
         }
         // The two targets run separate copies of the same state machine, with index 0 for A and
         // index 1 for B in Targets, Indicator and Colliders.
@@ -60,19 +56,15 @@ public class TargetRotate : UnityEngine.MonoBehaviour
             // wraps past 0 to near 360 it snaps to 0 and ends the stage.
             if (!(this.Targets[0].transform.localEulerAngles.y <= 0) && !(this.Targets[0].transform.localEulerAngles.y >= 270))
             {
-                float _ = this.Targets[0].transform.localEulerAngles.y - UnityEngine.Time.deltaTime * 360;
-                UnityEngine.Vector3 __ = this.Targets[0].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[0].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[0].transform.localEulerAngles;
+                angles.y -= UnityEngine.Time.deltaTime * 360;
+                this.Targets[0].transform.localEulerAngles = angles;
             }
             else
             {
-                int _ = 0;
-                UnityEngine.Vector3 __ = this.Targets[0].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[0].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[0].transform.localEulerAngles;
+                angles.y = 0;
+                this.Targets[0].transform.localEulerAngles = angles;
                 stage = 2;
                 timer = UnityEngine.Time.time;
             }
@@ -85,19 +77,15 @@ public class TargetRotate : UnityEngine.MonoBehaviour
         if (stage == 3)
             if (!(this.Targets[0].transform.localEulerAngles.y >= 180))
             {
-                float _ = this.Targets[0].transform.localEulerAngles.y + UnityEngine.Time.deltaTime * 360;
-                UnityEngine.Vector3 __ = this.Targets[0].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[0].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[0].transform.localEulerAngles;
+                angles.y += UnityEngine.Time.deltaTime * 360;
+                this.Targets[0].transform.localEulerAngles = angles;
             }
             else
             {
-                int _ = 180;
-                UnityEngine.Vector3 __ = this.Targets[0].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[0].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[0].transform.localEulerAngles;
+                angles.y = 180;
+                this.Targets[0].transform.localEulerAngles = angles;
                 stage = 0;
                 ((UnityEngine.Collider)this.Colliders[0].collider).enabled = true;
                 this.Indicator[0].renderer.material = this.IndMats[0];
@@ -115,19 +103,15 @@ public class TargetRotate : UnityEngine.MonoBehaviour
             // Same fall as target A; the 270 bound catches the wrap below 0.
             if (!(this.Targets[1].transform.localEulerAngles.y <= 0) && !(this.Targets[1].transform.localEulerAngles.y >= 270))
             {
-                float _ = this.Targets[1].transform.localEulerAngles.y - UnityEngine.Time.deltaTime * 360;
-                UnityEngine.Vector3 __ = this.Targets[1].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[1].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[1].transform.localEulerAngles;
+                angles.y -= UnityEngine.Time.deltaTime * 360;
+                this.Targets[1].transform.localEulerAngles = angles;
             }
             else
             {
-                int _ = 0;
-                UnityEngine.Vector3 __ = this.Targets[1].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[1].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[1].transform.localEulerAngles;
+                angles.y = 0;
+                this.Targets[1].transform.localEulerAngles = angles;
                 stageB = 2;
                 timerB = UnityEngine.Time.time;
             }
@@ -138,19 +122,15 @@ public class TargetRotate : UnityEngine.MonoBehaviour
         if (stageB == 3)
             if (!(this.Targets[1].transform.localEulerAngles.y >= 180))
             {
-                float _ = this.Targets[1].transform.localEulerAngles.y + UnityEngine.Time.deltaTime * 360;
-                UnityEngine.Vector3 __ = this.Targets[1].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[1].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[1].transform.localEulerAngles;
+                angles.y += UnityEngine.Time.deltaTime * 360;
+                this.Targets[1].transform.localEulerAngles = angles;
             }
             else
             {
-                int _ = 180;
-                UnityEngine.Vector3 __ = this.Targets[1].transform.localEulerAngles;
-                __.y = _;
-                UnityEngine.Vector3 ___;
-                this.Targets[1].transform.localEulerAngles = ___ = __;
+                UnityEngine.Vector3 angles = this.Targets[1].transform.localEulerAngles;
+                angles.y = 180;
+                this.Targets[1].transform.localEulerAngles = angles;
                 stageB = 0;
                 ((UnityEngine.Collider)this.Colliders[1].collider).enabled = true;
                 this.Indicator[1].renderer.material = this.IndMats[0];

@@ -1,5 +1,7 @@
+using UnityEngine;
+
 [System.Serializable]
-public class Tumbling : UnityEngine.MonoBehaviour
+public class Tumbling : MonoBehaviour
 {
     public int direction = 1;
     /// <summary>
@@ -8,8 +10,8 @@ public class Tumbling : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        ((UnityEngine.Component)this).transform.localScale = new UnityEngine.Vector3((float)1, (float)1, (float)1) * UnityEngine.Random.Range(20f, 38f);
-        ((UnityEngine.ConstantForce)(object)((UnityEngine.Component)((UnityEngine.Component)this).transform).GetComponent(typeof(UnityEngine.ConstantForce))).force = new UnityEngine.Vector3(UnityEngine.Random.Range(0.2f, 2f), (float)0, UnityEngine.Random.Range(-0.1f, 0.1f)) * (float)direction;
+        transform.localScale = new Vector3(1, 1, 1) * Random.Range(20f, 38f);
+        ((ConstantForce)transform.GetComponent(typeof(ConstantForce))).force = new Vector3(Random.Range(0.2f, 2f), 0, Random.Range(-0.1f, 0.1f)) * direction;
     }
     public virtual void Update()
     {
