@@ -21,21 +21,20 @@ public class QuickDrawTarget : MonoBehaviour
             // hit.
             for (int a = 0; a < ToTurn.Length; a++)
             {
-                Vector3 _ = this.Targets[ToTurn[a]].transform.eulerAngles;
-                _.y = 0;
-                Vector3 _b;
-                this.Targets[ToTurn[a]].transform.eulerAngles = _b = _;
-                ((QuickDrawTargets)(object)((UnityEngine.Component)this.Targets[ToTurn[a]].transform).GetComponent(typeof(QuickDrawTargets))).on = true;
+                Vector3 angles = Targets[ToTurn[a]].transform.eulerAngles;
+                angles.y = 0;
+                Targets[ToTurn[a]].transform.eulerAngles = angles;
+                ((QuickDrawTargets)Targets[ToTurn[a]].transform.GetComponent(typeof(QuickDrawTargets))).on = true;
             }
         }
     }
     /// <summary>
-    /// Fills the first six ToTurn slots with distinct target indices, so ToTurn must hold at least
-    /// six entries and Targets at least six transforms, or this loop never ends.
+    /// Fills the first TotalTurn ToTurn slots with distinct target indices, so ToTurn must hold at
+    /// least TotalTurn entries and Targets at least TotalTurn transforms, or this loop never ends.
     /// </summary>
     public virtual void FindTurn()
     {
-        for (int a = 0; a < 6; a += 0)
+        for (int a = 0; a < TotalTurn;)
         {
             int turn = UnityEngine.Random.Range(0, Targets.Length);
             bool dupe = false;
