@@ -45,7 +45,7 @@ public partial class Leaderboard : MonoBehaviour {
         DisplayScoreBoard(string.Empty, 1, -1);
         win.x = Screen.width / 16;
         win.y = Screen.height / 10;
-        ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[0];
+        ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[0];
         // The host list request is sent once here; Update polls for the result.
         MasterServer.RequestHostList(gameName);
         refreshing = true;
@@ -71,9 +71,9 @@ public partial class Leaderboard : MonoBehaviour {
                     Network.Connect(hostData[i].guid);
                 }
             }
-            ((TextMesh)((Component)((Component)ConnectionObj).transform).GetComponent(typeof(TextMesh))).text = errorMessage;
+            ((TextMesh)ConnectionObj.transform.GetComponent(typeof(TextMesh))).text = errorMessage;
         } else {
-            ((TextMesh)((Component)((Component)ConnectionObj).transform).GetComponent(typeof(TextMesh))).text = "Sorry The Server Is Down";
+            ((TextMesh)ConnectionObj.transform.GetComponent(typeof(TextMesh))).text = "Sorry The Server Is Down";
         }
         SubmittingScore();
         CastIt();
@@ -97,7 +97,7 @@ public partial class Leaderboard : MonoBehaviour {
         }
         // Each block is keyed to the name of the camera's current SmoothFollow target, so only the
         // buttons for the screen in view react to touches.
-        if (((Component)((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target).transform.name == "ConnectingToServer" && Input.touchCount == 1) {
+        if (((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target.transform.name == "ConnectingToServer" && Input.touchCount == 1) {
             if (Physics.Raycast(ray, out hit, Mathf.Infinity)) {
                 // When the finger moves onto a different object, the previously highlighted button
                 // goes back to its normal material.
@@ -120,7 +120,7 @@ public partial class Leaderboard : MonoBehaviour {
             // Lifting the finger always clears the highlight, including after an action has fired.
             if (Input.GetTouch(0).phase == TouchPhase.Ended && lastObj) lastObj.Find("Text").renderer.material = TextMaterials[0];
         }
-        if (((Component)((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target).transform.name == "SubmitScore" && Input.touchCount == 1) {
+        if (((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target.transform.name == "SubmitScore" && Input.touchCount == 1) {
             if (Physics.Raycast(ray, out hit, Mathf.Infinity)) {
                 if (lastObj && hit.transform != lastObj.transform) lastObj.Find("Text").renderer.material = TextMaterials[0];
                 Debug.DrawLine(ray.origin, hit.point, Color.red);
@@ -141,9 +141,9 @@ public partial class Leaderboard : MonoBehaviour {
                         // When the score was submitted, Leaderboard moves to the rankings view;
                         // after a failure the same button reads "Try Again?" and loads scene 3.
                         if (submitSuccess) {
-                            ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[1];
-                            ((Component)this).networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
-                            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+                            ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[1];
+                            networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
+                            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
                         } else {
                             Application.LoadLevel(3);
                         }
@@ -158,10 +158,10 @@ public partial class Leaderboard : MonoBehaviour {
             }
             if (Input.GetTouch(0).phase == TouchPhase.Ended && lastObj) lastObj.Find("Text").renderer.material = TextMaterials[0];
         }
-        if (((Component)((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target).transform.name == "LeaderBoard") {
+        if (((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target.transform.name == "LeaderBoard") {
             // "Fast" is the stored key for the map shown to players as QuickDraw.
-            if (PlayerPrefs.GetString("LeaderMap") == "Fast") ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = "Map: QuickDraw"; else ((TextMesh)((Component)((Component)BoardMap).transform).GetComponent(typeof(TextMesh))).text = "Map: " + PlayerPrefs.GetString("LeaderMap");
-            ((TextMesh)((Component)((Component)BoardDiff).transform).GetComponent(typeof(TextMesh))).text = "Difficulty: " + PlayerPrefs.GetString("LeaderDifficulty");
+            if (PlayerPrefs.GetString("LeaderMap") == "Fast") ((TextMesh)BoardMap.transform.GetComponent(typeof(TextMesh))).text = "Map: QuickDraw"; else ((TextMesh)BoardMap.transform.GetComponent(typeof(TextMesh))).text = "Map: " + PlayerPrefs.GetString("LeaderMap");
+            ((TextMesh)BoardDiff.transform.GetComponent(typeof(TextMesh))).text = "Difficulty: " + PlayerPrefs.GetString("LeaderDifficulty");
             if (Input.touchCount == 1) {
                 if (Physics.Raycast(ray, out hit, Mathf.Infinity)) {
                     if (lastObj && hit.transform != lastObj.transform) lastObj.Find("Text").renderer.material = TextMaterials[0];
@@ -181,7 +181,7 @@ public partial class Leaderboard : MonoBehaviour {
                             // Pages start at 1; PageUp on page 1 re-requests page 1 rather than
                             // going to 0.
                             if (PageNum > 1) PageNum--;
-                            ((Component)this).networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PageNum, PlayerPrefs.GetInt("ID"));
+                            networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PageNum, PlayerPrefs.GetInt("ID"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -193,7 +193,7 @@ public partial class Leaderboard : MonoBehaviour {
                             // There is no upper bound here; the reply to ReceiveScores sets
                             // PageNum to the page the server actually sent.
                             PageNum++;
-                            ((Component)this).networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PageNum, PlayerPrefs.GetInt("ID"));
+                            networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PageNum, PlayerPrefs.GetInt("ID"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -204,7 +204,7 @@ public partial class Leaderboard : MonoBehaviour {
                     // ReceiveScores arrives.
                     if (hit.transform.name == "TopOfList") {
                         if (Input.GetTouch(0).phase == TouchPhase.Ended) {
-                            ((Component)this).networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), 1, PlayerPrefs.GetInt("ID"));
+                            networkView.RPC("GetLeaderBoardPage", RPCMode.Server, Network.player, PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), 1, PlayerPrefs.GetInt("ID"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -222,7 +222,7 @@ public partial class Leaderboard : MonoBehaviour {
                                 if (PlayerPrefs.GetString("LeaderDifficulty") == "Hard") PlayerPrefs.SetString("LeaderDifficulty", "Easy");
                                 if (PlayerPrefs.GetString("LeaderDifficulty") == "Medium") PlayerPrefs.SetString("LeaderDifficulty", "Hard");
                             }
-                            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+                            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -239,7 +239,7 @@ public partial class Leaderboard : MonoBehaviour {
                                 if (PlayerPrefs.GetString("LeaderDifficulty") == "Medium") PlayerPrefs.SetString("LeaderDifficulty", "Easy");
                                 if (PlayerPrefs.GetString("LeaderDifficulty") == "Hard") PlayerPrefs.SetString("LeaderDifficulty", "Medium");
                             }
-                            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+                            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -251,7 +251,7 @@ public partial class Leaderboard : MonoBehaviour {
                             // With only two maps, left and right both toggle between Range and
                             // Fast; any other stored value becomes Range.
                             if (PlayerPrefs.GetString("LeaderMap") == "Range") PlayerPrefs.SetString("LeaderMap", "Fast"); else PlayerPrefs.SetString("LeaderMap", "Range");
-                            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+                            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -261,7 +261,7 @@ public partial class Leaderboard : MonoBehaviour {
                     if (hit.transform.name == "MapLeft") {
                         if (Input.GetTouch(0).phase == TouchPhase.Ended) {
                             if (PlayerPrefs.GetString("LeaderMap") == "Range") PlayerPrefs.SetString("LeaderMap", "Fast"); else PlayerPrefs.SetString("LeaderMap", "Range");
-                            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+                            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
                         } else {
                             if (hit.transform.Find("Text").renderer.material.color != Color.red) audio.Play();
                             lastObj = hit.transform;
@@ -277,76 +277,60 @@ public partial class Leaderboard : MonoBehaviour {
     }
 
     public virtual void SubmittingScore() {
-        int temp_int_1;
-        Vector3 temp_pos_0;
-        int temp_int_3;
-        Vector3 temp_pos_1;
-        int temp_int_5;
-        Vector3 temp_pos_2;
-        int temp_int_7;
-        Vector3 temp_pos_3;
-        int temp_int_9;
-        Vector3 temp_pos_4;
         if (submitting) {
             // The four checks form a cycling dots animation: the later thresholds overwrite the
             // earlier ones, so at 0.8 s past submitTimer the text has one dot, and at 1.25 s the
             // timer resets to start over.
-            if (Time.time >= submitTimer + 0.25f) ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submiting Score";
-            if (Time.time >= submitTimer + 0.5f) ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submiting Score.";
-            if (Time.time >= submitTimer + 0.75f) ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submiting Score..";
-            if (Time.time >= submitTimer + 1f) ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submiting Score...";
+            if (Time.time >= submitTimer + 0.25f) ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submiting Score";
+            if (Time.time >= submitTimer + 0.5f) ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submiting Score.";
+            if (Time.time >= submitTimer + 0.75f) ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submiting Score..";
+            if (Time.time >= submitTimer + 1f) ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submiting Score...";
             if (Time.time >= submitTimer + 1.25f) {
                 submitTimer = Time.time;
-                ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submiting Score";
+                ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submiting Score";
             }
             // While a submit is pending, the LeaderBoard and Back buttons are pushed to local x =
             // 4 and come back to x = 0 once submitting clears, whichever way it ends.
-            temp_int_1 = 4;
-            temp_pos_0 = ((Component)LeaderBoardObj).transform.localPosition;
-            (temp_pos_0.x) = temp_int_1;
-            ((Component)LeaderBoardObj).transform.localPosition = temp_pos_0;
-            temp_int_3 = 4;
-            temp_pos_1 = ((Component)BackToMenuObj).transform.localPosition;
-            (temp_pos_1.x) = temp_int_3;
-            ((Component)BackToMenuObj).transform.localPosition = temp_pos_1;
+            Vector3 leaderPosition = LeaderBoardObj.transform.localPosition;
+            leaderPosition.x = 4;
+            LeaderBoardObj.transform.localPosition = leaderPosition;
+            Vector3 backPosition = BackToMenuObj.transform.localPosition;
+            backPosition.x = 4;
+            BackToMenuObj.transform.localPosition = backPosition;
         } else if (submitSuccess) {
-            ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Submitted!";
-            ((TextMesh)((Component)((Component)((Component)LeaderBoardObj).transform.Find("Text")).transform).GetComponent(typeof(TextMesh))).text = "LeaderBoard";
-            temp_int_5 = 0;
-            temp_pos_2 = ((Component)LeaderBoardObj).transform.localPosition;
-            (temp_pos_2.x) = temp_int_5;
-            ((Component)LeaderBoardObj).transform.localPosition = temp_pos_2;
-            temp_int_7 = 0;
-            temp_pos_3 = ((Component)BackToMenuObj).transform.localPosition;
-            (temp_pos_3.x) = temp_int_7;
-            ((Component)BackToMenuObj).transform.localPosition = temp_pos_3;
+            ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Submitted!";
+            ((TextMesh)LeaderBoardObj.transform.Find("Text").transform.GetComponent(typeof(TextMesh))).text = "LeaderBoard";
+            Vector3 leaderPosition = LeaderBoardObj.transform.localPosition;
+            leaderPosition.x = 0;
+            LeaderBoardObj.transform.localPosition = leaderPosition;
+            Vector3 backPosition = BackToMenuObj.transform.localPosition;
+            backPosition.x = 0;
+            BackToMenuObj.transform.localPosition = backPosition;
         } else {
-            ((TextMesh)((Component)((Component)SubmitObj).transform).GetComponent(typeof(TextMesh))).text = "Opps! Didn't Work";
-            temp_int_9 = 0;
-            temp_pos_4 = ((Component)LeaderBoardObj).transform.localPosition;
-            (temp_pos_4.x) = temp_int_9;
-            ((Component)LeaderBoardObj).transform.localPosition = temp_pos_4;
-            ((TextMesh)((Component)((Component)((Component)LeaderBoardObj).transform.Find("Text")).transform).GetComponent(typeof(TextMesh))).text = "Try Again?";
-            temp_int_9 = 0;
-            temp_pos_4 = ((Component)BackToMenuObj).transform.localPosition;
-            (temp_pos_4.x) = temp_int_9;
-            ((Component)BackToMenuObj).transform.localPosition = temp_pos_4;
+            ((TextMesh)SubmitObj.transform.GetComponent(typeof(TextMesh))).text = "Opps! Didn't Work";
+            Vector3 leaderPosition = LeaderBoardObj.transform.localPosition;
+            leaderPosition.x = 0;
+            LeaderBoardObj.transform.localPosition = leaderPosition;
+            ((TextMesh)LeaderBoardObj.transform.Find("Text").transform.GetComponent(typeof(TextMesh))).text = "Try Again?";
+            Vector3 backPosition = BackToMenuObj.transform.localPosition;
+            backPosition.x = 0;
+            BackToMenuObj.transform.localPosition = backPosition;
         }
     }
 
     public virtual void OnConnectedToServer() {
-        ((Component)this).networkView.RPC("SameVersion", RPCMode.Server, Network.player, VersionNumber);
+        networkView.RPC("SameVersion", RPCMode.Server, Network.player, VersionNumber);
         // With no stored ID (0), NewUser is sent with 0 so that NewUserId later opens the
         // leaderboard; a known ID goes straight to syncing and fetching the board.
-        if (PlayerPrefs.GetString("LeaderLocation") == "LeaderBoard") if (PlayerPrefs.GetInt("ID") == 0) ((Component)this).networkView.RPC("NewUser", RPCMode.Server, Network.player, PlayerPrefs.GetString("User"), 0, VersionNumber); else {
-            ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[1];
-            ((Component)this).networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
-            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+        if (PlayerPrefs.GetString("LeaderLocation") == "LeaderBoard") if (PlayerPrefs.GetInt("ID") == 0) networkView.RPC("NewUser", RPCMode.Server, Network.player, PlayerPrefs.GetString("User"), 0, VersionNumber); else {
+            ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[1];
+            networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
+            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
         }
         // Same split for the submit path, with 1 passed to NewUser so that NewUserId continues
         // with the score submission instead.
-        if (PlayerPrefs.GetString("LeaderLocation") == "Submit") if (PlayerPrefs.GetInt("ID") == 0) ((Component)this).networkView.RPC("NewUser", RPCMode.Server, Network.player, PlayerPrefs.GetString("User"), 1, VersionNumber); else {
-            ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[2];
+        if (PlayerPrefs.GetString("LeaderLocation") == "Submit") if (PlayerPrefs.GetInt("ID") == 0) networkView.RPC("NewUser", RPCMode.Server, Network.player, PlayerPrefs.GetString("User"), 1, VersionNumber); else {
+            ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[2];
             // submitting, submitTimer and submitSuccess must be set before the countdown starts
             // and before the RPC goes out, so the timeout and the reply both see a fresh pending
             // state.
@@ -354,7 +338,7 @@ public partial class Leaderboard : MonoBehaviour {
             submitTimer = Time.time;
             submitSuccess = false;
             StartCoroutine_Auto(submitCountdown());
-            ((Component)this).networkView.RPC("SubmitScore", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PlayerPrefs.GetInt("LeaderScore"), PlayerPrefs.GetString("User"), VersionNumber);
+            networkView.RPC("SubmitScore", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PlayerPrefs.GetInt("LeaderScore"), PlayerPrefs.GetString("User"), VersionNumber);
         }
     }
 
@@ -375,7 +359,7 @@ public partial class Leaderboard : MonoBehaviour {
         // On a version mismatch the client disconnects and goes back to the connection screen,
         // which then shows the update notice.
         if (Network.isClient) Network.Disconnect();
-        ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[0];
+        ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[0];
         errorMessage = "Please Update Game";
     }
 
@@ -385,16 +369,16 @@ public partial class Leaderboard : MonoBehaviour {
         // nextToDo mirrors the value sent in NewUser: 0 means show the leaderboard, anything else
         // means submit the stored score.
         if (nextToDo == 0) {
-            ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[1];
-            ((Component)this).networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
-            ((Component)this).networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
+            ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[1];
+            networkView.RPC("SyncScores", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("User"), VersionNumber);
+            networkView.RPC("GetLeaderBoard", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"));
         } else {
-            ((SmoothFollow)((Component)((Component)this).transform).GetComponent(typeof(SmoothFollow))).target = Locations[2];
+            ((SmoothFollow)transform.GetComponent(typeof(SmoothFollow))).target = Locations[2];
             submitting = true;
             submitTimer = Time.time;
             submitSuccess = false;
             StartCoroutine_Auto(submitCountdown());
-            ((Component)this).networkView.RPC("SubmitScore", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PlayerPrefs.GetInt("LeaderScore"), PlayerPrefs.GetString("User"), VersionNumber);
+            networkView.RPC("SubmitScore", RPCMode.Server, Network.player, PlayerPrefs.GetInt("ID"), PlayerPrefs.GetString("LeaderMap"), PlayerPrefs.GetString("LeaderDifficulty"), PlayerPrefs.GetInt("LeaderScore"), PlayerPrefs.GetString("User"), VersionNumber);
         }
     }
 
