@@ -161,11 +161,10 @@ public class Aiming : MonoBehaviour
 		zoomIn = GunZoom[PlayerPrefs.GetInt("CurrentGun")];
 		ReloadTime = GunReload[PlayerPrefs.GetInt("CurrentGun")];
 		
-		GameObject cam = GameObject.Find("adsManager");
-		var x =1;
-		var hold = cam.transform.position;
-		hold.x = x;
-		cam.transform.position = hold;
+		GameObject ad = GameObject.Find("adsManager");
+		Vector3 adPos = ad.transform.position;
+		adPos.x = 1;
+		ad.transform.position = adPos;
 	}
 	
 	public void Update ()
@@ -180,11 +179,10 @@ public class Aiming : MonoBehaviour
 		if(attemptedAdCall == false)
 		{
 			attemptedAdCall = true;
-			GameObject cam = GameObject.Find("adsManager");
-			var z =1;
-	var hold = cam.transform.position;
-	hold.y = z;
-	cam.transform.position = hold;
+			GameObject ad = GameObject.Find("adsManager");
+			Vector3 adPos = ad.transform.position;
+			adPos.y = 1;
+			ad.transform.position = adPos;
 		}
 		
 		if(zoom)
@@ -288,9 +286,8 @@ public class Aiming : MonoBehaviour
 			// Bar width is the fraction of the way from this level's XP threshold to the next one,
 			// times the full width of 14.3. XP[LVL] must exist for every level below 31, so XP
 			// needs at least 31 entries.
-			var hold = (PlayerPrefs.GetFloat("XP") - XP[PlayerPrefs.GetInt("LVL")-1])/(XP[PlayerPrefs.GetInt("LVL")]-XP[PlayerPrefs.GetInt("LVL")-1]) * 14.3f;
 			Vector3 barScale = XpBar.transform.localScale;
-			barScale.x = hold;
+			barScale.x = (PlayerPrefs.GetFloat("XP") - XP[PlayerPrefs.GetInt("LVL")-1])/(XP[PlayerPrefs.GetInt("LVL")]-XP[PlayerPrefs.GetInt("LVL")-1]) * 14.3f;
 			XpBar.transform.localScale = barScale;
 			}
 			else
@@ -344,17 +341,17 @@ public class Aiming : MonoBehaviour
 			
 			if(Input.touchCount == 1)
 				{
-				Ray raye = Camera.main.ScreenPointToRay (Input.GetTouch(0).position);     
-				RaycastHit hite = new RaycastHit();
-				if (Physics.Raycast (raye, out hite, Mathf.Infinity))
+				Ray ray = Camera.main.ScreenPointToRay (Input.GetTouch(0).position);     
+				RaycastHit hit = new RaycastHit();
+				if (Physics.Raycast (ray, out hit, Mathf.Infinity))
 				{       
 					// Only the last highlighted button is reset, so moving a finger between
 					// buttons leaves just one lit.
-					if(lastObj && hite.transform != lastObj.transform)
+					if(lastObj && hit.transform != lastObj.transform)
 					lastObj.Find("Text").renderer.material = TextMaterials[0];
 						
-					Debug.DrawLine (raye.origin, hite.point, Color.red);
-					if(hite.transform.name == "Submit")
+					Debug.DrawLine (ray.origin, hit.point, Color.red);
+					if(hit.transform.name == "Submit")
 					{
 						if( Input.GetTouch(0).phase == TouchPhase.Ended)
 						{
@@ -384,14 +381,14 @@ public class Aiming : MonoBehaviour
 						{
 						// A red text color is taken to mean this button is already highlighted, so
 						// the hover sound plays only on entering it.
-						if(hite.transform.Find("Text").renderer.material.color != Color.red)
+						if(hit.transform.Find("Text").renderer.material.color != Color.red)
 						audio.Play();
-						lastObj = hite.transform;
-						hite.transform.Find("Text").renderer.material = TextMaterials[1];
+						lastObj = hit.transform;
+						hit.transform.Find("Text").renderer.material = TextMaterials[1];
 						}
 					}
 					
-					if(hite.transform.name == "Menu")
+					if(hit.transform.name == "Menu")
 					{
 						if( Input.GetTouch(0).phase == TouchPhase.Ended)
 						{
@@ -399,10 +396,10 @@ public class Aiming : MonoBehaviour
 						}
 						else
 						{
-						if(hite.transform.Find("Text").renderer.material.color != Color.red)
+						if(hit.transform.Find("Text").renderer.material.color != Color.red)
 						audio.Play();
-						lastObj = hite.transform;
-						hite.transform.Find("Text").renderer.material = TextMaterials[1];
+						lastObj = hit.transform;
+						hit.transform.Find("Text").renderer.material = TextMaterials[1];
 						}
 					}
 				}
@@ -701,9 +698,8 @@ public class Aiming : MonoBehaviour
 		ClipAmmo = Mathf.Round(reloadTimer/ReloadTime*ClipMax);
 		// The gun dips by up to 0.7 units in a half-sine and comes back to GunSpotStart when the
 		// reload ends.
-		var hold = GunSpotStart- Mathf.Sin(reloadTimer/ReloadTime*Mathf.PI)*.7f;
 		Vector3 gunPosition = GunSpot.transform.position;
-		gunPosition.y = hold;
+		gunPosition.y = GunSpotStart- Mathf.Sin(reloadTimer/ReloadTime*Mathf.PI)*.7f;
 		GunSpot.transform.position = gunPosition;
 		if(reloadTimer>ReloadTime)
 		{
@@ -730,9 +726,8 @@ public class Aiming : MonoBehaviour
 	{
 		if(RecoilTimer <1)
 		RecoilTimer += Time.deltaTime;
-		var hold = Mathf.LerpAngle(BaseGunX,TargetGunX,RecoilTimer);
 		Vector3 gunAngles = GunSpot.transform.eulerAngles;
-		gunAngles.x = hold;
+		gunAngles.x = Mathf.LerpAngle(BaseGunX,TargetGunX,RecoilTimer);
 		GunSpot.transform.eulerAngles = gunAngles;
 	}
 	
@@ -1095,14 +1090,12 @@ public class Aiming : MonoBehaviour
 		ejectShell.rigidbody.velocity = shellVelocity;
 		
 		Transform holeShot = (Transform)Instantiate(BulletHolePrefab, hit.point+hit.normal/100, Quaternion.identity);
-		var rotX = hit.normal.z*90+hit.normal.x*90;
 		Vector3 holeAngles = holeShot.eulerAngles;
-		holeAngles.x = rotX;
+		holeAngles.x = hit.normal.z*90+hit.normal.x*90;
 		holeShot.eulerAngles = holeAngles;
 		
-		var rotZ = hit.normal.x*90;
 		holeAngles = holeShot.eulerAngles;
-		holeAngles.y = rotZ;
+		holeAngles.y = hit.normal.x*90;
 		holeShot.eulerAngles = holeAngles;
 		
 		holeShot.parent = hit.transform;
@@ -1120,16 +1113,15 @@ public class Aiming : MonoBehaviour
 	
 		ejectShell.audio.Play();
 		
-		Transform muzzlec = (Transform)Instantiate(FlashPrefab, GameObject.FindWithTag("GameController").transform.Find("Flash").transform.position, Quaternion.identity);
+		Transform flash = (Transform)Instantiate(FlashPrefab, GameObject.FindWithTag("GameController").transform.Find("Flash").transform.position, Quaternion.identity);
 			
-			muzzlec.transform.renderer.material.mainTexture = FlashTextures[UnityEngine.Random.Range(0, FlashTextures.Length)];
+			flash.transform.renderer.material.mainTexture = FlashTextures[UnityEngine.Random.Range(0, FlashTextures.Length)];
 			
-			var xa = 270;
-		var hold = muzzlec.transform.eulerAngles;
-		hold.x = xa;
-		muzzlec.transform.eulerAngles = hold;
+		Vector3 flashAngles = flash.transform.eulerAngles;
+		flashAngles.x = 270;
+		flash.transform.eulerAngles = flashAngles;
 		
-		muzzlec.transform.parent = GameObject.FindWithTag("GameController").transform;
+		flash.transform.parent = GameObject.FindWithTag("GameController").transform;
 	}
 	
 	public void DisplayScore (int scoreValue, Vector3 Pos)

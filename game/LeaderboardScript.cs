@@ -38,7 +38,7 @@ public class LeaderboardScript : MonoBehaviour {
 	void Start () {
 		yourUserName = PlayerPrefs.GetString("User");
 		userId = PlayerPrefs.GetString("userIdParse");
-		if ((bool)GoogleAnalytics.instance) GoogleAnalytics.instance.LogScreen("Leaderboard");
+		if (GoogleAnalytics.instance) GoogleAnalytics.instance.LogScreen("Leaderboard");
 		if(PlayerPrefs.GetString("LeaderLocation") == string.Empty) {
 			PlayerPrefs.SetString("LeaderLocation","LeaderBoard");
 		}
@@ -309,12 +309,12 @@ public class LeaderboardScript : MonoBehaviour {
 					}
 					return;
 				}
-				ParseObject alpha = t.Result;
-				if(alpha.Get<string>("username") == yourUserName) {
+				ParseObject user = t.Result;
+				if(user.Get<string>("username") == yourUserName) {
 					Debug.Log("No Name Change");
 				}else{
 					Debug.Log("Name Change");
-					updateName(alpha);
+					updateName(user);
 				}
 				registered = true;
 			});

@@ -238,23 +238,23 @@ public class MainMenu : MonoBehaviour
 		
 		// With no touch or several touches the ray stays default. Every raycast below is guarded
 		// by touchCount==1, so that default ray is never cast.
-		Ray botemp=new Ray();
+		Ray ray=new Ray();
 		if(Input.touchCount==1)
 		{
-			botemp=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+			ray=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
 		}
 		RaycastHit hit=new RaycastHit();
 		if(CurrentLocation=="MainMenu")
 		{
 			if(Input.touchCount==1)
 			{
-				if(Physics.Raycast(botemp, out hit, Mathf.Infinity))
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
 					// Moving the finger onto another object un-highlights the previous one.
 					if(lastObj)
 						if(hit.transform!=lastObj.transform)
 							lastObj.Find("Text").renderer.material=TextMaterials[0];
-					Debug.DrawLine(botemp.origin, hit.point, Color.red);
+					Debug.DrawLine(ray.origin, hit.point, Color.red);
 					if(hit.transform.name=="PlayGame")
 					{
 						if(Input.GetTouch(0).phase==TouchPhase.Ended)
@@ -373,7 +373,7 @@ public class MainMenu : MonoBehaviour
 			}
 			if(Input.touchCount==1)
 			{
-				if(Physics.Raycast(botemp, out hit, Mathf.Infinity))
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
 					if(lastObj)
 						if(hit.transform!=lastObj.transform)
@@ -553,13 +553,13 @@ public class MainMenu : MonoBehaviour
 		{
 			if(Input.touchCount==1)
 			{
-				botemp=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-				if(Physics.Raycast(botemp, out hit, Mathf.Infinity))
+				ray=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
 					if(lastObj)
 						if(hit.transform!=lastObj.transform)
 							lastObj.Find("Text").renderer.material=TextMaterials[0];
-					Debug.DrawLine(botemp.origin, hit.point, Color.red);
+					Debug.DrawLine(ray.origin, hit.point, Color.red);
 					if(hit.transform.name=="Back")
 					{
 						if(Input.GetTouch(0).phase==TouchPhase.Ended)
@@ -785,13 +785,13 @@ public class MainMenu : MonoBehaviour
 			if(Input.touchCount==1)
 			{
 				
-				botemp=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
-				if(Physics.Raycast(botemp, out hit, Mathf.Infinity))
+				ray=Camera.main.ScreenPointToRay(Input.GetTouch(0).position);
+				if(Physics.Raycast(ray, out hit, Mathf.Infinity))
 				{
 					if(lastObj)
 						if(hit.transform!=lastObj.transform)
 							lastObj.Find("Text").renderer.material=TextMaterials[0];
-					Debug.DrawLine(botemp.origin, hit.point, Color.red);
+					Debug.DrawLine(ray.origin, hit.point, Color.red);
 					if(hit.transform.name=="Back")
 					{
 						if(Input.GetTouch(0).phase==TouchPhase.Ended)
@@ -927,7 +927,7 @@ public class MainMenu : MonoBehaviour
 			// and LVL, so it needs at least LVL+1 entries for any level below 31. LVL starts at 1
 			// (set in Start), so the LVL-1 index is never negative.
 			if(PlayerPrefs.GetInt("LVL")<31)
-			xpScale.x=((float)(PlayerPrefs.GetFloat("XP")-XP[PlayerPrefs.GetInt("LVL")-1])/(float)(XP[PlayerPrefs.GetInt("LVL")]-XP[PlayerPrefs.GetInt("LVL")-1]))*14.3f;
+			xpScale.x=((PlayerPrefs.GetFloat("XP")-XP[PlayerPrefs.GetInt("LVL")-1])/(XP[PlayerPrefs.GetInt("LVL")]-XP[PlayerPrefs.GetInt("LVL")-1]))*14.3f;
 			else
 			xpScale.x=14.3f;
 			XPBar.transform.localScale = xpScale;

@@ -420,17 +420,13 @@ public class QuickDraw : MonoBehaviour {
 
     #region Controls
     public virtual void  Controls (){
-        var ua= new Touch();
-
-        foreach(var ua_ in Input.touches){
-            ua= ua_;
-
-            if(ua.phase == TouchPhase.Began){
+        foreach(var touch in Input.touches){
+            if(touch.phase == TouchPhase.Began){
                 // Touches in the bottom strip of height win.x are ignored for firing.
                 // Input.touches uses bottom-left origin screen coordinates.
-                if(ua.position.y> win.x){
+                if(touch.position.y> win.x){
                     if(ClipAmmo > 0){
-                        SightsFire= ua.position;
+                        SightsFire= touch.position;
                         FireShot();
                     }
                 }

@@ -109,12 +109,12 @@ public class TutorialAiming : MonoBehaviour {
 		DifficultySelect();														//Select difficulty settings
 		
 		// CurrentGun must be a valid index in GunPrefabs and in every Gun* settings array below.
-		Transform p = (Transform)Instantiate(GunPrefabs[PlayerPrefs.GetInt("CurrentGun")], GunSpot.transform.position, Quaternion.identity);
-		p.transform.eulerAngles = new Vector3(270, 0 ,0);						//Choose which gun to instantiate from saved player prefences
-		p.transform.parent = GunSpot.transform;
+		Transform gun = (Transform)Instantiate(GunPrefabs[PlayerPrefs.GetInt("CurrentGun")], GunSpot.transform.position, Quaternion.identity);
+		gun.transform.eulerAngles = new Vector3(270, 0 ,0);						//Choose which gun to instantiate from saved player prefences
+		gun.transform.parent = GunSpot.transform;
 		
 		// Zoom finds the gun by the name CGun to hide and show it.
-		p.transform.name = "CGun";												//Naming the gun (used to find later)
+		gun.transform.name = "CGun";												//Naming the gun (used to find later)
 		
 		ClipMax = GunClip[PlayerPrefs.GetInt("CurrentGun")];									//Chosing a new gun with gun settings below
 		FireRate = GunFireRate[PlayerPrefs.GetInt("CurrentGun")];											
@@ -559,14 +559,14 @@ public class TutorialAiming : MonoBehaviour {
 		obj.rigidbody.velocity = new Vector3(3, obj.rigidbody.velocity.y, obj.rigidbody.velocity.z);	//Velocity to steer the shells in the direction of where the casings should go, hopefully more realistically
 		
 		///										HOLES
-		Transform bob;
+		Transform hole;
 		// The hole is lifted a hundredth of the normal off the surface so it draws on top of the
 		// surface rather than flickering against it.
-		bob = (Transform)Instantiate(BulletHolePrefab, hit.point + hit.normal/100, Quaternion.identity);	//Instatiate a bullet hole on the target
-		bob.transform.eulerAngles = new Vector3(hit.normal.z * 90 + hit.normal.x * 90, bob.transform.eulerAngles.y, bob.transform.eulerAngles.z);	//Bulletholes to completly face tangent to the surface its on
-		bob.transform.eulerAngles = new Vector3(bob.transform.eulerAngles.x, hit.normal.x * 90, bob.transform.eulerAngles.z);
+		hole = (Transform)Instantiate(BulletHolePrefab, hit.point + hit.normal/100, Quaternion.identity);	//Instatiate a bullet hole on the target
+		hole.transform.eulerAngles = new Vector3(hit.normal.z * 90 + hit.normal.x * 90, hole.transform.eulerAngles.y, hole.transform.eulerAngles.z);	//Bulletholes to completly face tangent to the surface its on
+		hole.transform.eulerAngles = new Vector3(hole.transform.eulerAngles.x, hit.normal.x * 90, hole.transform.eulerAngles.z);
 		// Parenting the hole to the hit object makes it move with moving targets.
-		bob.parent = hit.transform;																//Make the target the hole child so it follows the target movement
+		hole.parent = hit.transform;																//Make the target the hole child so it follows the target movement
 		
 		///							AMMOTIFY
 		ClipAmmo -= 1;																			//Remove 1 ammo from the clip
@@ -584,13 +584,13 @@ public class TutorialAiming : MonoBehaviour {
 		if (Stage == 0) Stage = 1;																//Player has shot so go to stage 1 (players first shot)
 
 		///							GUN FLASH INSTANTIATE
-		Transform bob2;
+		Transform flash;
 		var pos = GameObject.FindWithTag("GameController").transform.Find("Flash").transform.position;	//INstantiate the gun flash at the spot the flash moves around
-		bob2 = (Transform)Instantiate(FlashPrefab, pos, Quaternion.identity);
-		bob2.transform.renderer.material.mainTexture = FlashTextures[Random.Range(0, FlashTextures.Length)];	//Pick a texture to be random
+		flash = (Transform)Instantiate(FlashPrefab, pos, Quaternion.identity);
+		flash.transform.renderer.material.mainTexture = FlashTextures[Random.Range(0, FlashTextures.Length)];	//Pick a texture to be random
 		//Set it to face the camera (face up)
-		bob2.transform.eulerAngles = new Vector3(270, bob2.transform.eulerAngles.y, bob2.transform.eulerAngles.z);
-		bob2.transform.parent = GameObject.FindWithTag("GameController").transform;													//Set it to be controlled with the controller
+		flash.transform.eulerAngles = new Vector3(270, flash.transform.eulerAngles.y, flash.transform.eulerAngles.z);
+		flash.transform.parent = GameObject.FindWithTag("GameController").transform;													//Set it to be controlled with the controller
 	}
 	
 	/// <summary>
