@@ -322,29 +322,29 @@ public class QuickDraw : MonoBehaviour {
     /// while the stored best stays unchanged.
     /// </summary>
     public virtual void  CheckScores (){
-        float x= Mathf.Round((DisplayTimeScore + DispalyScore) * Multiplyer[PlayerPrefs.GetInt("Difficulty")]);
+        float score= Mathf.Round((DisplayTimeScore + DispalyScore) * Multiplyer[PlayerPrefs.GetInt("Difficulty")]);
         if(PlayerPrefs.GetInt("Difficulty")== 0){
-            if(x > PlayerPrefs.GetInt("FastEasyHigh")){
+            if(score > PlayerPrefs.GetInt("FastEasyHigh")){
                 newHighScore= true;
-                PlayerPrefs.SetInt("FastEasyHigh", (int)x);
+                PlayerPrefs.SetInt("FastEasyHigh", (int)score);
             }
-            if(x > PlayerPrefs.GetInt("FastEasyBest"))
+            if(score > PlayerPrefs.GetInt("FastEasyBest"))
                 newBestScore= true;
         }
         if(PlayerPrefs.GetInt("Difficulty")== 1){
-            if(x > PlayerPrefs.GetInt("FastMediumHigh")){
+            if(score > PlayerPrefs.GetInt("FastMediumHigh")){
                 newHighScore= true;
-                PlayerPrefs.SetInt("FastMediumHigh", (int)x);
+                PlayerPrefs.SetInt("FastMediumHigh", (int)score);
             }
-            if(x > PlayerPrefs.GetInt("FastMediumBest"))
+            if(score > PlayerPrefs.GetInt("FastMediumBest"))
                 newBestScore= true;
         }
         if(PlayerPrefs.GetInt("Difficulty")== 2){
-            if(x > PlayerPrefs.GetInt("FastHardHigh")){
+            if(score > PlayerPrefs.GetInt("FastHardHigh")){
                 newHighScore= true;
-                PlayerPrefs.SetInt("FastHardHigh", (int)x);
+                PlayerPrefs.SetInt("FastHardHigh", (int)score);
             }
-            if(x > PlayerPrefs.GetInt("FastHardBest"))
+            if(score > PlayerPrefs.GetInt("FastHardBest"))
                 newBestScore= true;
         }
     }
